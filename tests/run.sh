@@ -26,6 +26,7 @@ sleep 1
 $app $name 1; check "by name" "0 0 0" "$? $(cpus $a) $(cpus $b)"
 
 $app $pid x; check "mask not a number" 2 $?
+$app $pid 0; check "mask refused by pid" 2 $?
 
 echo "$passed passed, $failed failed"
 [ $failed = 0 ]

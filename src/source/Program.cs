@@ -32,7 +32,7 @@ namespace ProcessRestrictorConsole
                     doneIt = true;
                     process.ProcessorAffinity = (IntPtr)affinity;
                 }
-                catch (Exception)
+                catch (Exception) when (!doneIt)
                 {
 
                 }
